@@ -1,0 +1,7 @@
+namespace briberia.Models.Licenses
+{
+    public class CreateLicenseResponse
+    {
+        public int LicenseId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace briberia.Models.Notifications
+{
+    public class NotificationEmail
+    {
+        public string Email { get; set; }
+    }
+}

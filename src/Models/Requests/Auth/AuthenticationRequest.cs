@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace briberia.Models.Requests.Auth
+{
+    public class AuthenticationRequest
+    {
+        public string Email { get; set; }
+        public string Password { get; set; }
+    }
+}

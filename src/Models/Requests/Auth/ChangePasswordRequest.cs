@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace briberia.Models.Requests.Auth
+{
+    public class ChangePasswordRequest
+    {
+        public int UserId { get; set; }
+        public string Password { get; set; }
+    }
+}

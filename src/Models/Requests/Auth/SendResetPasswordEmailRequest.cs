@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace briberia.Models.Requests.Auth
+{
+    public class SendResetPasswordEmailRequest
+    {
+        public string Email { get; set; }
+    }
+}

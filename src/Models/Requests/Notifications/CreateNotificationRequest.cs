@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+using briberia.Models.Notifications;
+
+namespace briberia.Models.Requests.Notifications
+{
+    public class CreateNotificationRequest
+    {
+        public Notification Notification { get; set; }
+    }
+}

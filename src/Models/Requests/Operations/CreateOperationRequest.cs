@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace briberia.Models.Requests.Operations
+{
+    public class CreateOperationRequest
+    {
+        public string Name { get; set; }
+        public DateTime StartAt { get; set; }
+        public DateTime EndAt { get; set; }
+        public int LocationId { get; set; }
+        public List<AssignedOperatorRequest> Operators { get; set; }
+    }
+}

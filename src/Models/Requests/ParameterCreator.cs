@@ -1,0 +1,10 @@
+namespace briberia.Models.Requests
+{
+    public static class ParameterCreator
+    {
+        public static int? Create(int param)
+        {
+            return param <= 0 ? null : param;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace briberia.Models.Requests.Settings
+{
+    public class GetSettingRequest
+    {
+        public int UserId { get; set; }
+        public int? CompanyId { get; set; }
+        public int? SiteId { get; set; }
+        public int? LocationId { get; set; }
+        public string Key { get; set; }
+    }
+}

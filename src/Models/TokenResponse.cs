@@ -1,0 +1,7 @@
+namespace briberia.Models
+{
+    public class TokenResponse
+    {
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,35 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using briberia.Services;
+using System.Threading.Tasks;
+using System;
+
+namespace briberia.Pages
+{
+    [Route("/logout")]
+    public class Logout : ComponentBase
+    {
+        [Inject]
+        private NavigationManager NavigationManager { get; set; }
+        [Inject]
+        private IAuthenticationService AuthenticationService { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.AddMarkupContent(0, "<h3>Logout</h3>");
+        }
+
+        protected override async Task OnInitializedAsync()
+        {
+            try
+            {
+                await AuthenticationService.Logout();
+            }
+            catch (Exception ex)
+            {
+                StateHasChanged();
+            }
+        }
+
+    }
+}
