@@ -210,8 +210,11 @@ namespace briberia.Pages
                 timer = new System.Threading.Timer(async (object? stateInfo) =>
                      {
 
-                         await LoadDashboard();
-                         StateHasChanged();
+                         await InvokeAsync(async () =>
+                         {
+                             await LoadDashboard();
+                             StateHasChanged();
+                         });
                      }, new System.Threading.AutoResetEvent(false), 0, tmrRefreshGridSeconds);
             }
         }

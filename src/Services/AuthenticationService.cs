@@ -68,12 +68,14 @@ namespace briberia.Services
 
             var result = await response.Content.ReadFromJsonAsync<TokenResponse>();
 
-            Token = result.Token;
             var jwtParser = new JwtTokenParser();
-            User = jwtParser.GetUser(Token);
+            var tokenUser = jwtParser.GetUser(result.Token);
 
-            if (User.Roles.Contains("external", StringComparer.OrdinalIgnoreCase))
+            if (tokenUser.Roles.Contains("external", StringComparer.OrdinalIgnoreCase))
                 throw new Exception("External users unauthorized");
+
+            Token = result.Token;
+            User = tokenUser;
 
             await _localStorageService.SetItem("token", Token);
 

@@ -1,0 +1,6 @@
+namespace briberia.Core.Api
+{
+    public static class QueryParser
+    {
+    }
+}

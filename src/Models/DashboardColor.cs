@@ -1,0 +1,12 @@
+namespace briberia.Models
+{
+    public enum DashboardColor
+    {
+        Green,
+        Yellow,
+        Red,
+        DarkBlue,
+        Orange,
+        Gray
+    }
+}

@@ -1,0 +1,9 @@
+namespace briberia.Models.Requests.Dashboard
+{
+    public enum HasRegistrationsType
+    {
+        True,
+        False,
+        Ignore
+    }
+}

@@ -1,0 +1,15 @@
+namespace briberia.Models.Requests.Users
+{
+    public class UpdateUserRequest
+    {
+        public int UserId { get; set; }
+        public string Email { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public bool IsActive { get; set; }
+        public int LicenseId { get; set; }
+        public Roles Role { get; set; }
+        public int CompanyId { get; set; }
+        public string Password { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the RenleBex portal API (not available here): operators and their stays in critical areas (DashboardPage).
+#nullable enable annotations // so a missing body is refused (400), not passed as null
+using briberia.Models.Requests.Operators;
+using Microsoft.AspNetCore.Mvc;
+
+namespace Api;
+
+public record EnterCriticalAreaBody(int SelectedCriticalAreaLocationId, List<int> SelectedOperatorsEnteringCriticalArea);
+
+public static class OperatorRoutes
+{
+    public static void MapOperatorRoutes(this WebApplication app)
+    {
+        // companyId: the company of the operator's site (of its supplier when it has none)
+        app.MapGet("portal/operators", (int? companyId, int? siteId, bool? siteLess, bool? active, int? operationId, bool? inCriticalArea, Store s, HttpContext c) =>
+            s.Operators.Where(o => s.InScope(c.Me(), companyId, siteId, o)
+                    && (siteLess == null || siteLess == (o.SiteId == null))
+                    && (active == null || o.IsActive == active)
+                    && (operationId is null or 0 || s.Operation(operationId)?.OperatorIds.Contains(o.Id.Value) == true)
+                    && (inCriticalArea == null || inCriticalArea == s.Inside(o.Id)))
+                .Select(s.Out).ToList());
+
+        app.MapPost("portal/operators/criticalarea/enter", (EnterCriticalAreaBody b, Store s, HttpContext c) =>
+        {
+            var area = s.CriticalAreas.Find(x => x.Id == b.SelectedCriticalAreaLocationId) ?? throw new Refused("Choose a critical area location");
+            var ops = (b.SelectedOperatorsEnteringCriticalArea ?? []).Select(id =>
+                s.Operators.Find(o => o.Id == id && s.InScope(c.Me(), 0, 0, o)) ?? throw new Refused($"Operator {id} not found")).ToList();
+            if (ops.Count == 0) throw new Refused("Choose operators to enter the critical area");
+            if (ops.Find(o => s.Inside(o.Id)) is { } inside) throw new Refused($"{inside.Name} is already in a critical area");
+            s.Stays.AddRange(ops.Select(o => new StayRec { OperatorId = o.Id.Value, CriticalAreaId = area.Id, Start = DateTime.UtcNow }));
+        });
+
+        app.MapDelete("portal/operators/criticalarea/return", ([FromBody] List<CriticalAreaOperatorReturnOperator> b, Store s, HttpContext c) =>
+        {
+            var stays = b.Select(x => s.Stays.Find(st => st.End == null && st.OperatorId == x.OperatorId
+                    && s.Operator(x.OperatorId) is { } o && Store.Match(x.SiteId, o.SiteId) && s.InScope(c.Me(), 0, 0, o))
+                ?? throw new Refused($"Operator {x.OperatorId} is not in a critical area")).ToList();
+            stays.ForEach(x => x.End = DateTime.UtcNow);
+        });
+    }
+}
