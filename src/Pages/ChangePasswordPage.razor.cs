@@ -145,7 +145,7 @@ namespace briberia.Pages
             finally
             {
                 loading = false;
-                await Task.Run(StateHasChanged);
+                await InvokeAsync(StateHasChanged);
             }
         }
     }

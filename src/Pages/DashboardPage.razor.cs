@@ -266,7 +266,7 @@ namespace briberia.Pages
             showBiggerDashboard = false;
             SetGridDatasource();
             StateHasChanged();
-            await Task.Run(StateHasChanged);
+            await InvokeAsync(StateHasChanged);
         }
 
         string smallDashboardGreenButtonClass = "";

@@ -89,7 +89,7 @@ namespace briberia.Pages
         protected override async Task OnInitializedAsync()
         {
             loading = false;
-            await Task.Run(StateHasChanged);
+            await InvokeAsync(StateHasChanged);
         }
 
         public async Task Submit()
@@ -109,7 +109,7 @@ namespace briberia.Pages
             finally
             {
                 loading = false;
-                await Task.Run(StateHasChanged);
+                await InvokeAsync(StateHasChanged);
             }
         }
     }

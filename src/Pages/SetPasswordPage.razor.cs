@@ -119,7 +119,7 @@ namespace briberia.Pages
             {
                 error = "Invalid token";
                 inputenabled = false;
-                await Task.Run(StateHasChanged);
+                await InvokeAsync(StateHasChanged);
                 return;
             }
 
@@ -158,7 +158,7 @@ namespace briberia.Pages
             finally
             {
                 loading = false;
-                await Task.Run(StateHasChanged);
+                await InvokeAsync(StateHasChanged);
             }
         }
     }

@@ -13,6 +13,11 @@ public abstract class PortalTest : BunitContext
     protected const string Admin = "admin@nordic.test";
     protected readonly WebApplicationFactory<api::Program> Api = new();
 
+    static PortalTest()
+    {
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    }
+
     protected PortalTest()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
@@ -38,6 +43,10 @@ public abstract class PortalTest : BunitContext
         Navigation.NavigateTo(uri);
         return Render<App>();
     }
+
+    protected static string Text(IRenderedComponent<App> cut, string selector) => cut.Find(selector).TextContent.Trim();
+
+    protected IEnumerable<object[]> JsCalls(string identifier) => JSInterop.Invocations[identifier].Select(i => i.Arguments.ToArray());
 
     protected override void Dispose(bool disposing)
     {
