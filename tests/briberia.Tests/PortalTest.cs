@@ -11,6 +11,7 @@ namespace briberia.Tests;
 public abstract class PortalTest : BunitContext
 {
     protected const string Admin = "admin@nordic.test";
+    // Not disposed with the test: DashboardPage's timer may still be loading from it when the test ends.
     protected readonly WebApplicationFactory<api::Program> Api = new();
 
     static PortalTest()
@@ -46,11 +47,14 @@ public abstract class PortalTest : BunitContext
 
     protected static string Text(IRenderedComponent<App> cut, string selector) => cut.Find(selector).TextContent.Trim();
 
+    // Clicks the last button (inside scope, e.g. ".k-dialog") whose text holds the given text.
+    protected static void Click(IRenderedComponent<App> cut, string text, string scope = "") =>
+        cut.FindAll(scope + " button").Last(b => b.TextContent.Contains(text)).Click();
+
+    // Checks the check box of the last grid row (inside scope) that holds the given text.
+    protected static void Check(IRenderedComponent<App> cut, string rowText, string scope = "") =>
+        cut.FindAll(scope + " tr").Last(r => r.TextContent.Contains(rowText)).QuerySelector("input[type=checkbox]").Change(true);
+
     protected IEnumerable<object[]> JsCalls(string identifier) => JSInterop.Invocations[identifier].Select(i => i.Arguments.ToArray());
 
-    protected override void Dispose(bool disposing)
-    {
-        base.Dispose(disposing);
-        Api.Dispose();
-    }
 }
