@@ -14,7 +14,7 @@ public class Refused(string message) : Exception(message);
 // Seed records: the app's model plus what the API keeps (fields are not written to the wire).
 public class SiteRec : Site { public int CompanyId; }
 public class LocRec : Location { public int SiteId; }
-public class UserRec { public int Id; public string Email, Password, FirstName, LastName; public Roles Roles; public int? CompanyId, SiteId, LocationId; }
+public class UserRec { public int Id; public string Email, Password, FirstName, LastName; public Roles Roles; public int? CompanyId, SiteId, LocationId; public int LicenseId; public bool IsActive = true; public DateTime? LastAuthenticated; }
 public class OperatorRec : Operator { public int SupplierId; }
 public class OperationRec : Operation
 {
@@ -42,6 +42,7 @@ public class Store
     public List<CriticalAreaLocation> CriticalAreas;
     public List<StayRec> Stays;
     public Dictionary<int, Dictionary<string, string>> Settings; // location id -> key -> value
+    public List<briberia.Models.Activations.Activation> Activations;
     [JsonIgnore] public readonly Dictionary<string, (int UserId, DateTime Until)> ResetTokens = [];
     [JsonIgnore] public readonly SemaphoreSlim Gate = new(1);
 

@@ -40,7 +40,7 @@ namespace Telerik.Blazor.Components.Common
 
     static class Util
     {
-        internal static object Get(object o, string field) => o?.GetType().GetProperty(field)?.GetValue(o);
+        internal static object Get(object o, string field) => field == null ? o : o?.GetType().GetProperty(field)?.GetValue(o); // no field: the item itself (primitive data)
         internal const string Overlay = "position:fixed;inset:0;display:flex;align-items:center;justify-content:center;background:#0005;z-index:1000";
         internal const string Box = "background:#fff;padding:1em;overflow:auto;";
     }

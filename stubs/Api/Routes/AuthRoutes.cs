@@ -37,10 +37,13 @@ public static class AuthRoutes
 {
     public static void MapAuthRoutes(this WebApplication app)
     {
+        // an inactive user can't sign in; a sign-in is kept as the user's LastAuthenticated
         app.MapPost("users/authenticate", (AuthenticationRequest b, Store s, Tokens t) =>
-            s.Users.Find(u => string.Equals(u.Email, b.Email, StringComparison.OrdinalIgnoreCase) && u.Password == b.Password) is { } u
-                ? Results.Ok(new TokenResponse { Token = t.Issue(new User { Id = u.Id, Email = u.Email, CompanyId = u.CompanyId, SiteId = u.SiteId, LocationId = u.LocationId, Role = u.Roles.ToString() }) })
-                : Results.Unauthorized());
+        {
+            if (s.Users.Find(u => string.Equals(u.Email, b.Email, StringComparison.OrdinalIgnoreCase) && u.Password == b.Password && u.IsActive) is not { } u) return Results.Unauthorized();
+            u.LastAuthenticated = DateTime.UtcNow;
+            return Results.Ok(new TokenResponse { Token = t.Issue(new User { Id = u.Id, Email = u.Email, CompanyId = u.CompanyId, SiteId = u.SiteId, LocationId = u.LocationId, Role = u.Roles.ToString() }) });
+        });
 
         app.MapPut("users/password", (ChangePasswordRequest b, Store s, HttpContext c) =>
         {
