@@ -6,7 +6,6 @@ namespace briberia.Tests;
 
 public class AdminTests : PortalTest
 {
-    public AdminTests() => DefaultWaitTimeout = TimeSpan.FromSeconds(10); // several API calls a step, on a busy machine
 
     static IElement Row(IRenderedComponent<App> cut, string text) => cut.FindAll("tbody tr").First(r => r.TextContent.Contains(text));
 
