@@ -42,6 +42,10 @@ public class Store
     public List<CriticalAreaLocation> CriticalAreas;
     public List<StayRec> Stays;
     public Dictionary<int, Dictionary<string, string>> Settings; // location id -> key -> value
+    public List<briberia.Models.Notifications.NotificationTemplate> NotificationTemplates; // notifications (NotificationRoutes)
+    public List<briberia.Models.Notifications.Notification> Notifications;
+    public List<briberia.Models.Notifications.NotificationContact> NotificationContacts;
+    public List<NotificationLogRec> NotificationLog;
     [JsonIgnore] public readonly Dictionary<string, (int UserId, DateTime Until)> ResetTokens = [];
     [JsonIgnore] public readonly SemaphoreSlim Gate = new(1);
 
