@@ -38,6 +38,7 @@ app.MapProductRoutes();
 app.MapDashboardRoutes();
 app.MapOperatorRoutes();
 app.MapAdminRoutes();
+app.MapNotificationRoutes();
 app.Run();
 
 public partial class Program { }
