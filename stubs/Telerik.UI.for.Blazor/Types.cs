@@ -63,7 +63,7 @@ namespace Telerik.Blazor.Components
 
 namespace Telerik.FontIcons
 {
-    public enum FontIcon { Plus, ArrowRight, ArrowRotateCw, FileExcel, Trash, ZoomIn, Save, Pencil }
+    public enum FontIcon { Plus, ArrowRight, ArrowRotateCw, FileExcel, Trash, ZoomIn, Save, Pencil, Play, Calendar, Stop }
 }
 
 namespace Telerik.DataSource.Extensions
