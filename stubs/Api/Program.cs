@@ -39,6 +39,7 @@ app.MapDashboardRoutes();
 app.MapOperatorRoutes();
 app.MapAdminRoutes();
 app.MapNotificationRoutes();
+app.MapOperationRoutes();
 app.Run();
 
 public partial class Program { }
