@@ -37,6 +37,7 @@ app.MapLocalityRoutes();
 app.MapProductRoutes();
 app.MapDashboardRoutes();
 app.MapOperatorRoutes();
+app.MapReportRoutes();
 app.Run();
 
 public partial class Program { }

@@ -42,6 +42,7 @@ public class Store
     public List<CriticalAreaLocation> CriticalAreas;
     public List<StayRec> Stays;
     public Dictionary<int, Dictionary<string, string>> Settings; // location id -> key -> value
+    public List<TransferRec> Transfers;
     [JsonIgnore] public readonly Dictionary<string, (int UserId, DateTime Until)> ResetTokens = [];
     [JsonIgnore] public readonly SemaphoreSlim Gate = new(1);
 

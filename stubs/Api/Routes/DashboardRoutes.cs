@@ -31,6 +31,7 @@ public static class DashboardRoutes
             var regs = b.Transfers.Select(t => s.Open.FirstOrDefault(r => r.Id == t.FromRegistrationId && r.OperatorId == t.FromOperatorId && inScope(s.Product(r.ProductId).LocationId))
                 ?? throw new Refused($"Registration {t.FromRegistrationId} is not an open registration of operator {t.FromOperatorId}")).ToList();
             foreach (var r in regs) (r.TransferToOperatorId, r.TransferToOperationId) = (b.ToOperatorId, b.ToOperationId);
+            s.Transfers.AddRange(regs.Select(r => new TransferRec { RegistrationId = r.Id, At = DateTime.UtcNow }));
         });
 
         app.MapGet("portal/registrations/transfer/operators", (int? companyId, int? siteId, int? locationId, Store s, HttpContext c) =>
