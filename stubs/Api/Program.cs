@@ -38,6 +38,7 @@ app.MapProductRoutes();
 app.MapDashboardRoutes();
 app.MapOperatorRoutes();
 app.MapReportRoutes();
+app.MapSupplierRoutes();
 app.Run();
 
 public partial class Program { }
