@@ -40,6 +40,8 @@ app.MapOperatorRoutes();
 app.MapAdminRoutes();
 app.MapNotificationRoutes();
 app.MapOperationRoutes();
+app.MapReportRoutes();
+app.MapSupplierRoutes();
 app.Run();
 
 public partial class Program { }

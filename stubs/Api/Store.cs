@@ -47,6 +47,7 @@ public class Store
     public List<briberia.Models.Notifications.Notification> Notifications;
     public List<briberia.Models.Notifications.NotificationContact> NotificationContacts;
     public List<NotificationLogRec> NotificationLog;
+    public List<TransferRec> Transfers;
     [JsonIgnore] public readonly Dictionary<string, (int UserId, DateTime Until)> ResetTokens = [];
     [JsonIgnore] public readonly SemaphoreSlim Gate = new(1);
 

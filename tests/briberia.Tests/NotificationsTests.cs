@@ -6,7 +6,6 @@ namespace briberia.Tests;
 
 public class NotificationsTests : PortalTest
 {
-    static readonly TimeSpan Start = TimeSpan.FromSeconds(10); // the first render starts the API and the app
 
     static IElement Button(IEnumerable<IElement> buttons, string text) => buttons.Last(b => b.TextContent.Trim() == text);
 
@@ -19,7 +18,7 @@ public class NotificationsTests : PortalTest
     public void NotificationIsCreatedFromATemplateEditedAndDeleted()
     {
         var cut = Open("/notifications", Admin, "admin123");
-        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody tr").Count), Start);
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody tr").Count));
 
         Button(cut, "PlusAdd").Click();
         cut.WaitForElement("#template").Change("0"); // Critical area
@@ -43,7 +42,7 @@ public class NotificationsTests : PortalTest
     public void ContactIsAddedFlaggedAndRemoved()
     {
         var cut = Open("/notifications", Admin, "admin123");
-        cut.WaitForAssertion(() => Row(cut, "Overdue tools at Alpha Tool Store"), Start);
+        cut.WaitForAssertion(() => Row(cut, "Overdue tools at Alpha Tool Store"));
         Button(Row(cut, "Overdue tools at Alpha Tool Store").QuerySelectorAll("button"), "Contacts").Click();
         cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".k-window tbody tr").Count));
 
@@ -70,7 +69,7 @@ public class NotificationsTests : PortalTest
     public void LogKeepsToTheDatesAndOpensAMail()
     {
         var cut = Open("/notificationlog", Admin, "admin123");
-        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody tr").Count), Start); // the last 7 days of company 1
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody tr").Count)); // the last 7 days of company 1
 
         cut.Find("#to").Change(DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"));
         cut.WaitForAssertion(() => Assert.Contains("1 transfer pending at Rig Bravo", cut.Find("tbody tr").TextContent));

@@ -71,7 +71,7 @@ public class OperationsTests : PortalTest
         Until(cut, () => cut.Find($"{select} option[value='{value}']").ParentElement.Change(value));
 
     // Waits get 10 s: the first render of a test run and the API calls are slow on a busy machine
-    static void Until(IRenderedComponent<App> cut, Action check) => cut.WaitForAssertion(check, TimeSpan.FromSeconds(10));
+    static void Until(IRenderedComponent<App> cut, Action check) => cut.WaitForAssertion(check);
 
     static IElement Button(IRenderedComponent<App> cut, string text) => cut.FindAll("button").First(b => b.TextContent.Trim().EndsWith(text));
 
