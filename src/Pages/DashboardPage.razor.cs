@@ -215,7 +215,7 @@ namespace briberia.Pages
                              await LoadDashboard();
                              StateHasChanged();
                          });
-                     }, new System.Threading.AutoResetEvent(false), 0, tmrRefreshGridSeconds);
+                     }, new System.Threading.AutoResetEvent(false), System.Threading.Timeout.Infinite, tmrRefreshGridSeconds);
             }
         }
 

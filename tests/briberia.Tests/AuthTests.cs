@@ -10,9 +10,9 @@ public class AuthTests : PortalTest
 {
     private static void SignInThroughForm(IRenderedComponent<App> cut, string email, string password)
     {
-        cut.Find("#email").Change(email);
-        cut.Find("#password").Change(password);
-        cut.Find("#loginbutton").Click();
+        Enter(cut, "#email", email);
+        Enter(cut, "#password", password);
+        ClickOn(cut, "#loginbutton");
     }
 
     [Fact]
@@ -58,9 +58,9 @@ public class AuthTests : PortalTest
     public async Task ChangedPasswordSignsIn()
     {
         var cut = Open("/chpass", "store@nordic.test", "store123");
-        cut.Find("#email").Change("store@nordic.test");
-        cut.Find("#newpassword").Change("n3w-secret");
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Submit")).Click();
+        Enter(cut, "#email", "store@nordic.test");
+        Enter(cut, "#newpassword", "n3w-secret");
+        Click(cut, "Submit");
 
         cut.WaitForAssertion(() => Assert.Equal("Password changed", Text(cut, ".i-ok-message")));
         await Assert.ThrowsAsync<HttpRequestException>(() => Auth.Login("store@nordic.test", "store123"));
@@ -72,16 +72,16 @@ public class AuthTests : PortalTest
     public async Task ResetMailLinkSetsANewPassword()
     {
         var cut = Open("/sendresetpasswordemail");
-        cut.Find("#email").Change("store@nordic.test");
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Send Mail")).Click();
+        Enter(cut, "#email", "store@nordic.test");
+        Click(cut, "Send Mail");
         cut.WaitForAssertion(() => Assert.StartsWith("Password reset link email sent", Text(cut, ".i-ok-message")));
 
         var token = Api.Services.GetRequiredService<api::Api.Store>().ResetTokens.Keys.Single();
         Navigation.NavigateTo("/setpass?token=" + Uri.EscapeDataString(token));
         cut.WaitForAssertion(() => cut.Find("#repeatpassword"));
-        cut.Find("#newpassword").Change("from-mail");
-        cut.Find("#repeatpassword").Change("from-mail");
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Submit")).Click();
+        Enter(cut, "#newpassword", "from-mail");
+        Enter(cut, "#repeatpassword", "from-mail");
+        Click(cut, "Submit");
 
         cut.WaitForAssertion(() => Assert.StartsWith("Password changed successfully", Text(cut, ".i-ok-message")));
         await Auth.Login("store@nordic.test", "from-mail");
@@ -91,15 +91,14 @@ public class AuthTests : PortalTest
     public async Task ChangingTheFiltersCompanyRaisesOnLicenseChangedWithTheNewIds()
     {
         await Auth.Login(Admin, "admin123");
-        var raised = new List<(int, int, int)>();
-        LocationFilter filter = null;
-        var cut = Render<LocationFilter>(p => p.Add(f => f.OnLicenseChanged, () => raised.Add((filter.selectedCompanyId, filter.selectedSiteId, filter.selectedLocationId))));
-        filter = cut.Instance;
-        cut.WaitForAssertion(() => Assert.Equal([(1, 0, 0)], raised));
+        var raised = 0;
+        var cut = Render<LocationFilter>(p => p.Add(f => f.OnLicenseChanged, () => raised++));
+        (int, int, int) Ids() => (cut.Instance.selectedCompanyId, cut.Instance.selectedSiteId, cut.Instance.selectedLocationId);
+        cut.WaitForAssertion(() => Assert.Equal((1, (1, 0, 0)), (raised, Ids())));
 
-        cut.Find("#filtercompany").Change("1");
+        Choose(cut, "#filtercompany", "Westshore Energy");
 
-        cut.WaitForAssertion(() => Assert.Equal([(1, 0, 0), (2, 0, 0)], raised));
+        cut.WaitForAssertion(() => Assert.Equal((2, (2, 0, 0)), (raised, Ids())));
         Assert.Contains("Platform Gamma", cut.Find("#filtersite").TextContent);
     }
 }

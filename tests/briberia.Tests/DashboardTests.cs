@@ -17,16 +17,16 @@ public class DashboardTests : PortalTest
         var cut = Open("/dashboard", Admin, "admin123");
         cut.WaitForAssertion(() => Assert.Equal(["3", "1", "2", "4", "2"], Counters(cut, "big")));
 
-        cut.Find("#filtercompany").Change("1");
+        Choose(cut, "#filtercompany", "Westshore Energy");
         cut.WaitForAssertion(() => Assert.Equal(["1", "1", "2", "3", "1"], Counters(cut, "big")));
 
-        cut.Find("#red-big").Click();
+        ClickOn(cut, "#red-big");
         cut.WaitForAssertion(() => Assert.Equal(2, Rows(cut)));
         Assert.Contains("Gas detector", cut.Find("#dashboard-grid-row").TextContent);
 
-        cut.Find("#darkblue-small").Click();
+        ClickOn(cut, "#darkblue-small");
         cut.WaitForAssertion(() => Assert.Equal(3, Rows(cut)));
-        cut.FindAll("tr").First(r => r.TextContent.Contains("Tor Haug")).QuerySelector(".k-hierarchy-cell").Click();
+        Act(cut, () => cut.FindAll("tr").First(r => r.TextContent.Contains("Tor Haug")).QuerySelector(".k-hierarchy-cell").Click());
         Assert.Contains("Pipe wrench", cut.Find(".k-detail-row").TextContent);
     }
 
@@ -36,31 +36,31 @@ public class DashboardTests : PortalTest
         var cut = Open("/dashboard", "store@nordic.test", "store123");
         cut.WaitForAssertion(() => Assert.Equal(["1", "1", "1"], Counters(cut, "big")[..3]));
 
-        cut.Find("#green-big").Click();
-        cut.WaitForAssertion(() => Check(cut, "Safety harness"));
+        ClickOn(cut, "#green-big");
+        Check(cut, "Safety harness");
         Click(cut, "Transfer");
-        cut.WaitForAssertion(() => Check(cut, "Ola Nordmann", ".k-dialog"));
+        Check(cut, "Ola Nordmann", ".k-dialog");
         Click(cut, "Select", ".k-dialog");
-        cut.WaitForAssertion(() => Check(cut, "BOP maintenance", ".k-dialog"));
+        Check(cut, "BOP maintenance", ".k-dialog");
         Click(cut, "Select", ".k-dialog");
-        cut.WaitForAssertion(() => Assert.Equal("1 registration(s) transfered to operator Ola Nordmann in operation BOP maintenance", Text(cut, ".k-notification")));
+        Notified(cut, "1 registration(s) transfered to operator Ola Nordmann in operation BOP maintenance");
         cut.WaitForAssertion(() => Assert.Equal(["0", "2", "1"], Counters(cut, "small")[..3]));
 
         // location 12 has no operations: the transfer goes without one
-        cut.Find("#filterlocation").Change("2");
+        Choose(cut, "#filterlocation", "Alpha Deck Store");
         cut.WaitForAssertion(() => Assert.Equal(["0", "0", "1"], Counters(cut, "small")[..3]));
-        cut.Find("#red-small").Click();
-        cut.WaitForAssertion(() => Check(cut, "Spanner set"));
+        ClickOn(cut, "#red-small");
+        Check(cut, "Spanner set");
         Click(cut, "Transfer");
-        cut.WaitForAssertion(() => Check(cut, "Per Olsen", ".k-dialog"));
+        Check(cut, "Per Olsen", ".k-dialog");
         Click(cut, "Select", ".k-dialog");
         cut.WaitForAssertion(() => Assert.Equal(["0", "1", "0"], Counters(cut, "small")[..3]));
 
         // location 21 is OperationLess: no Transfer button
-        cut.Find("#filtersite").Change("2");
-        cut.Find("#filterlocation").Change("1");
+        Choose(cut, "#filtersite", "Rig Bravo");
+        Choose(cut, "#filterlocation", "Bravo Tool Store");
         cut.WaitForAssertion(() => Assert.Equal(["1", "0", "0"], Counters(cut, "small")[..3]));
-        Assert.Empty(cut.FindAll("#transferbutton button"));
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#transferbutton button")));
     }
 
     [Fact]
@@ -68,14 +68,14 @@ public class DashboardTests : PortalTest
     {
         var cut = Open("/dashboard", "store@nordic.test", "store123");
         cut.WaitForAssertion(() => Assert.Equal("1", Counters(cut, "big")[4]));
-        cut.Find("#criticalarea-big").Click();
+        ClickOn(cut, "#criticalarea-big");
         Click(cut, "Enter");
 
         cut.WaitForAssertion(() => Assert.Contains("Per Olsen", cut.Find(".k-dialog").TextContent));
         Click(cut, "Enter", ".k-dialog");
         cut.WaitForAssertion(() => Assert.Contains("Location not selected", cut.Find("[role=alertdialog]").TextContent));
         Click(cut, "OK");
-        cut.Find("#criticalAreaLocations").Change("0");
+        Choose(cut, "#criticalAreaLocations", "Derrick");
         Click(cut, "Enter", ".k-dialog");
         cut.WaitForAssertion(() => Assert.Contains("Please select operators", cut.Find("[role=alertdialog]").TextContent));
         Click(cut, "OK");
@@ -87,7 +87,7 @@ public class DashboardTests : PortalTest
 
         Check(cut, "Per Olsen", "#dashboard-grid-row");
         Click(cut, "Leave");
-        cut.WaitForAssertion(() => Assert.Equal("1 operator(s) left critical area", Text(cut, ".k-notification")));
+        Notified(cut, "1 operator(s) left critical area");
         cut.WaitForAssertion(() => Assert.DoesNotContain("Per Olsen", cut.Find("#dashboard-grid-row").TextContent));
     }
 
@@ -96,9 +96,9 @@ public class DashboardTests : PortalTest
     {
         var cut = Open("/dashboard", Admin, "admin123");
         cut.WaitForAssertion(() => Assert.Equal("3", Text(cut, "#green-big")));
-        cut.Find("#green-big").Click();
+        ClickOn(cut, "#green-big");
         Click(cut, "Export to Excel");
-        cut.Find("#darkblue-small").Click();
+        ClickOn(cut, "#darkblue-small");
         Click(cut, "Export to Excel");
 
         var files = JsCalls("telerikBlazor.saveFile").ToDictionary(a => (string)a[0], a => MiniExcel.Query(new MemoryStream(Convert.FromBase64String((string)a[1])), true).Cast<IDictionary<string, object>>().ToList());

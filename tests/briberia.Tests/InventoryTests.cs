@@ -21,24 +21,24 @@ public class InventoryTests : PortalTest
 
         Click(cut, "Add");
         cut.WaitForAssertion(() => Assert.Equal("Add Product", Text(cut, ".k-window-title")));
-        cut.Find("#i-product-description").Change("Drill");
+        Enter(cut, "#i-product-description", "Drill");
         Click(cut, "Save", ".k-window");
         cut.WaitForAssertion(() => Assert.Equal(5, cut.FindAll(ProductRows).Count));
-        Assert.Matches(@"^Product \d+ - Drill is added$", Text(cut, ".k-notification"));
+        Notified(cut, "Product 207 - Drill is added");
 
-        cut.FindAll(ProductRows).Single(r => r.TextContent.Contains("Torque wrench")).QuerySelector("button").Click();
+        Act(cut, () => cut.FindAll(ProductRows).Single(r => r.TextContent.Contains("Torque wrench")).QuerySelector("button").Click());
         cut.WaitForAssertion(() => Assert.Contains("User manual", cut.Find(".k-window").TextContent));
         Assert.Equal("Update Product", Text(cut, ".k-window-title"));
         Click(cut, "ZoomIn", ".k-window");
         cut.WaitForAssertion(() => Assert.StartsWith("data:image/png;base64,iVBOR", (string)JsCalls("openImageNewTAB").Single()[0]));
 
-        cut.Find("#newproductdocumentdescription").Change("Wiring diagram");
-        cut.Find("#newproductdocumenturl").Change("https://example.com/wiring.pdf");
+        Enter(cut, "#newproductdocumentdescription", "Wiring diagram");
+        Enter(cut, "#newproductdocumenturl", "https://example.com/wiring.pdf");
         Click(cut, "Add", ".k-window");
-        cut.Find("#i-product-description").Change("Torque wrench 1in");
+        Enter(cut, "#i-product-description", "Torque wrench 1in");
         Click(cut, "Save", ".k-window");
 
-        cut.WaitForAssertion(() => Assert.Equal("Product 101 - Torque wrench 1in is updated", Text(cut, ".k-notification")));
+        Notified(cut, "Product 101 - Torque wrench 1in is updated");
         cut.WaitForAssertion(() => Assert.Contains("Torque wrench 1in", cut.Find("#products-grid-row table").TextContent));
         Assert.Equal(["User manual", "Calibration certificate", "Wiring diagram"], (await Products.GetDocumentation(101)).Select(d => d.Description));
         Assert.NotEqual(1, (await Products.GetProductDetails(101)).ImageId);
@@ -55,7 +55,7 @@ public class InventoryTests : PortalTest
         var cut = Open("/inventory");
         cut.WaitForAssertion(() => Assert.Equal(15, cut.FindAll(ProductRows).Count));
 
-        cut.FindAll(".k-pager button").Single(b => b.TextContent == "2").Click();
+        Click(cut, "2", ".k-pager");
 
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll(ProductRows)));
         var state = (string)JsCalls("localStorage.setItem").Last(a => (string)a[0] == "productgridstate")[1];
