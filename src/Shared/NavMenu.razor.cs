@@ -342,6 +342,7 @@ namespace briberia.Shared
         protected override async Task OnInitializedAsync()
         {
             AuthService.OnUserLoggedIn += UserLoggedIn;
+            AuthService.OnUserLoggedOut += UserLoggedOut;
             showAdminMenu = AuthService?.User?.Roles?.Contains("Admin", StringComparer.OrdinalIgnoreCase) ?? false;
             await InvokeAsync(StateHasChanged);
             await base.OnInitializedAsync();
@@ -350,11 +351,18 @@ namespace briberia.Shared
         void Dispose()
         {
             AuthService.OnUserLoggedIn -= UserLoggedIn;
+            AuthService.OnUserLoggedOut -= UserLoggedOut;
         }
 
         void UserLoggedIn()
         {
             showAdminMenu = AuthService.User.Roles.Contains("Admin", StringComparer.OrdinalIgnoreCase);
+            InvokeAsync(StateHasChanged);
+        }
+
+        void UserLoggedOut()
+        {
+            showAdminMenu = AuthService?.User?.Roles?.Contains("Admin", StringComparer.OrdinalIgnoreCase) ?? false;
             InvokeAsync(StateHasChanged);
         }
 

@@ -52,6 +52,12 @@ public class AuthTests : PortalTest
         Assert.Null(Auth.Token);
         Assert.Contains(JsCalls("localStorage.removeItem"), a => (string)a[0] == "token");
         cut.WaitForAssertion(() => cut.Find("#loginbutton"));
+        cut.WaitForAssertion(() =>
+        {
+            var menu = cut.Find("nav").TextContent;
+            Assert.Contains("Login", menu);
+            Assert.DoesNotContain("Admin", menu);
+        });
     }
 
     [Fact]

@@ -22,9 +22,11 @@ public class InventoryTests : PortalTest
         Click(cut, "Add");
         cut.WaitForAssertion(() => Assert.Equal("Add Product", Text(cut, ".k-window-title")));
         Enter(cut, "#i-product-description", "Drill");
+        Enter(cut, "#SerialNo", "DR-207");
         Click(cut, "Save", ".k-window");
         cut.WaitForAssertion(() => Assert.Equal(5, cut.FindAll(ProductRows).Count));
         Notified(cut, "Product 207 - Drill is added");
+        Assert.Contains(cut.FindAll(ProductRows), r => r.TextContent.Contains("Drill") && r.TextContent.Contains("DR-207"));
 
         Act(cut, () => cut.FindAll(ProductRows).Single(r => r.TextContent.Contains("Torque wrench")).QuerySelector("button").Click());
         cut.WaitForAssertion(() => Assert.Contains("User manual", cut.Find(".k-window").TextContent));
