@@ -28,7 +28,13 @@ public abstract class PortalTest : BunitContext
         {
             Services.Remove(placeholder);
         }
-        Program.ConfigureServices(Services, _ => Api.CreateClient());
+        Program.ConfigureServices(Services, _ => new KeptClient(Api.Server.CreateHandler()) { BaseAddress = Api.Server.BaseAddress });
+    }
+
+    // Not cancelled when the test's services are disposed, for the same timer.
+    private sealed class KeptClient(HttpMessageHandler handler) : HttpClient(handler)
+    {
+        protected override void Dispose(bool disposing) { }
     }
 
     protected IAuthenticationService Auth => Services.GetRequiredService<IAuthenticationService>();
