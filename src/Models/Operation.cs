@@ -29,7 +29,7 @@ namespace briberia.Models
         public bool IsActive { get; set; }
         public bool Planned { get; set; }
 
-        public bool Expired => DateTime.Now > EndAt || (Ended != null && DateTime.Now > Ended);
+        public bool Expired => DateTime.UtcNow > EndAt || (Ended != null && DateTime.UtcNow > Ended);
 
         public DateTime StartAt { get; set; } = DateTime.UtcNow;
         public DateTime EndAt { get; set; } = DateTime.UtcNow.AddHours(12);

@@ -23,7 +23,7 @@ namespace briberia.Models
         public bool Taken { get; set; }
         public DateTime? ExpireDateLocal { get => ExpireDate == null ? null : ExpireDate.Value.ToLocalTime(); set => ExpireDate = value == null ? null : value.Value.ToUniversalTime(); }
 
-        public bool IsActive => !Defective && !InActive && !Lost && !Taken & !InTransfer && (ExpireDate == null || ExpireDate > DateTime.Now);
+        public bool IsActive => !Defective && !InActive && !Lost && !Taken & !InTransfer && (ExpireDate == null || ExpireDate > DateTime.UtcNow);
 
     }
 }

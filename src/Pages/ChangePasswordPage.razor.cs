@@ -131,12 +131,12 @@ namespace briberia.Pages
                 {
                     throw new Exception("Can not change password on other users than the logged in user");
                 }
-                await authenticationService.ChangePassword(authenticationService.User.Id, newpassword);
+                await authenticationService.ChangePassword(authenticationService.User.Id, oldpassword, newpassword);
                 message = "Password changed";
             }
             catch (HttpRequestException httpRequestException)
             {
-                error = "Changing password failed. " + response;
+                error = "Changing password failed. " + httpRequestException.Message;
             }
             catch (Exception e)
             {

@@ -212,7 +212,14 @@ namespace briberia.Pages
 
                          await InvokeAsync(async () =>
                          {
-                             await LoadDashboard();
+                             try
+                             {
+                                 await LoadDashboard();
+                             }
+                             catch (Exception e)
+                             {
+                                 await Dialogs.AlertAsync(e.Message, "Could not load the dashboard");
+                             }
                              StateHasChanged();
                          });
                      }, new System.Threading.AutoResetEvent(false), System.Threading.Timeout.Infinite, tmrRefreshGridSeconds);
@@ -443,13 +450,14 @@ namespace briberia.Pages
         {
             try
             {
-                isLoadingOperatorsForTransferTo = true;
+                isLoadingOperationsForTransferTo = true;
                 showOperationsForTransferTo = true;
                 operatorsForTransferToDialog.Refresh();
 
                 var numSelected = selectedOperatorsForTransferTo.Count();
                 if (numSelected == 0)
                 {
+                    showOperationsForTransferTo = false;
                     await Dialogs.AlertAsync("Not selected", "Please select an operator to transfer to, or cancel");
                     return;
                 }

@@ -140,6 +140,7 @@ namespace briberia.Pages
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                await Dialogs.AlertAsync(ex.Message, "Could not load products");
             }
             finally
             {
@@ -284,7 +285,7 @@ namespace briberia.Pages
                 imgBrowserFile = await e.File.RequestImageFileAsync("image/png", 800, 800);
 
                 byte[] resizedImageBuffer = new byte[imgBrowserFile.Size];
-                using var imageStream = imgBrowserFile.OpenReadStream(512000);
+                using var imageStream = imgBrowserFile.OpenReadStream(imgBrowserFile.Size);
                 int bytesRead = 0;
                 while (bytesRead < resizedImageBuffer.Length)
                 {
@@ -466,7 +467,7 @@ namespace briberia.Pages
                 #endregion
 
                 ResetFormValues();
-                Load();
+                await Load();
 
             }
             finally

@@ -13,10 +13,18 @@ namespace briberia.Pages
         private NavigationManager NavigationManager { get; set; }
         [Inject]
         private IAuthenticationService AuthenticationService { get; set; }
+        private string error;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, "<h3>Logout</h3>");
+            if (!string.IsNullOrWhiteSpace(error))
+            {
+                builder.OpenElement(1, "div");
+                builder.AddAttribute(2, "class", "i-error-message");
+                builder.AddContent(3, error);
+                builder.CloseElement();
+            }
         }
 
         protected override async Task OnInitializedAsync()
@@ -27,6 +35,7 @@ namespace briberia.Pages
             }
             catch (Exception ex)
             {
+                error = "Logout failed. " + ex.Message;
                 StateHasChanged();
             }
         }

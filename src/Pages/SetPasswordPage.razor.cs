@@ -119,6 +119,7 @@ namespace briberia.Pages
             {
                 error = "Invalid token";
                 inputenabled = false;
+                loading = false;
                 await InvokeAsync(StateHasChanged);
                 return;
             }
@@ -147,9 +148,9 @@ namespace briberia.Pages
                 await authenticationService.ResetPassword(Token, newpassword);
                 message = "Password changed successfully, you can now log in with your new password";
             }
-            catch (HttpRequestException)
+            catch (HttpRequestException httpRequestException)
             {
-                error = "Reset password failed. " + response;
+                error = "Reset password failed. " + httpRequestException.Message;
             }
             catch(Exception ex)
             {

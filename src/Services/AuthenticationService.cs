@@ -95,14 +95,14 @@ namespace briberia.Services
             OnUserLoggedOut();
         }
 
-        public async Task ChangePassword(int userId, string password)
+        public async Task ChangePassword(int userId, string oldPassword, string password)
         {
             string requestUri = "users/password";
 
             using var req = requestCreator.Create(HttpMethod.Put, requestUri);
 
             req.Content = JsonContent.Create(
-                new ChangePasswordRequest() { UserId = userId, Password = password });
+                new ChangePasswordRequest() { UserId = userId, OldPassword = oldPassword, Password = password });
 
             var response = await client.SendAsync(req);
             await responseParser.Parse<object>(response);

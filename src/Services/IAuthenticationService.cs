@@ -13,7 +13,7 @@ namespace briberia.Services
         Task Init();
         Task Login(string email, string password);
         Task Logout();
-        Task ChangePassword(int userId, string password);
+        Task ChangePassword(int userId, string oldPassword, string password);
         Task SendResetPasswordEmail(string email);
         Task ResetPassword(string token, string newpassword);
         Task ValidateResetPasswordToken(string token);

@@ -10,7 +10,7 @@ using briberia.Services;
 
 namespace briberia.Shared
 {
-    public class NavMenu : ComponentBase
+    public class NavMenu : ComponentBase, IDisposable
     {
         [Inject] private IAuthenticationService AuthService { get; set; }
 
@@ -348,7 +348,7 @@ namespace briberia.Shared
             await base.OnInitializedAsync();
         }
 
-        void Dispose()
+        public void Dispose()
         {
             AuthService.OnUserLoggedIn -= UserLoggedIn;
             AuthService.OnUserLoggedOut -= UserLoggedOut;

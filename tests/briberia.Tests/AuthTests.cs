@@ -65,7 +65,11 @@ public class AuthTests : PortalTest
     {
         var cut = Open("/chpass", "store@nordic.test", "store123");
         Enter(cut, "#email", "store@nordic.test");
+        Enter(cut, "#oldpassword", "not-mine");
         Enter(cut, "#newpassword", "n3w-secret");
+        Click(cut, "Submit");
+        cut.WaitForAssertion(() => Assert.Equal("Changing password failed. The old password is wrong", Text(cut, ".i-error-message")));
+        Enter(cut, "#oldpassword", "store123");
         Click(cut, "Submit");
 
         cut.WaitForAssertion(() => Assert.Equal("Password changed", Text(cut, ".i-ok-message")));

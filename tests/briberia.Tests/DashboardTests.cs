@@ -41,6 +41,11 @@ public class DashboardTests : PortalTest
         Click(cut, "Transfer");
         Check(cut, "Ola Nordmann", ".k-dialog");
         Click(cut, "Select", ".k-dialog");
+        // closing the operations leaves the operators to choose from again
+        cut.WaitForAssertion(() => Assert.Contains("BOP maintenance", cut.FindAll(".k-dialog").Last().TextContent));
+        Click(cut, "Close", ".k-dialog");
+        Assert.Empty(cut.FindAll(".k-dialog .i-loading"));
+        Click(cut, "Select", ".k-dialog");
         Check(cut, "BOP maintenance", ".k-dialog");
         Click(cut, "Select", ".k-dialog");
         Notified(cut, "1 registration(s) transfered to operator Ola Nordmann in operation BOP maintenance");
@@ -61,6 +66,18 @@ public class DashboardTests : PortalTest
         Choose(cut, "#filterlocation", "Bravo Tool Store");
         cut.WaitForAssertion(() => Assert.Equal(["1", "0", "0"], Counters(cut, "small")[..3]));
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#transferbutton button")));
+    }
+
+    [Fact]
+    public void ARefreshWithTheApiDownIsShown()
+    {
+        var cut = Open("/dashboard", "store@nordic.test", "store123");
+        cut.WaitForAssertion(() => Assert.Equal("1", Text(cut, "#green-big")));
+        Api.Dispose();
+
+        Choose(cut, "#filterlocation", "Alpha Deck Store");
+
+        cut.WaitForAssertion(() => Assert.Contains("Could not load the dashboard", cut.Find("[role=alertdialog]").TextContent));
     }
 
     [Fact]

@@ -48,6 +48,7 @@ public static class AuthRoutes
         app.MapPut("users/password", (ChangePasswordRequest b, Store s, HttpContext c) =>
         {
             if (b.UserId != c.Me().Id && !c.Me().Roles.Contains("Admin")) throw new Refused("You can only change your own password");
+            if (s.Users.Find(u => u.Id == b.UserId) is { } u && u.Password != b.OldPassword) throw new Refused("The old password is wrong");
             SetPassword(s, b.UserId, b.Password);
         });
 

@@ -5,6 +5,7 @@ namespace briberia.Models.Requests.Auth
     public class ChangePasswordRequest
     {
         public int UserId { get; set; }
+        public string OldPassword { get; set; }
         public string Password { get; set; }
     }
 }
