@@ -124,7 +124,6 @@ namespace briberia.Pages
             loading = true;
             message = null;
             error = null;
-            string response = "";
             try
             {
                 if (email != authenticationService.User.Email)

@@ -132,7 +132,6 @@ namespace briberia.Pages
             loading = true;
             message = null;
             error = null;
-            string response = "";
 
             if (Token == null) return;
 
