@@ -35,7 +35,7 @@ public class Store
     public List<OperatorRec> Operators;
     public List<OperationRec> Operations;
     public List<ProductDetails> Products;
-    public List<ProductMetaDataltem> ProductGroups, ProductWeightClasses, ProductCategories;
+    public List<ProductMetaDataItem> ProductGroups, ProductWeightClasses, ProductCategories;
     public Dictionary<int, List<ProductDocumentation>> Documentation;
     public Dictionary<int, string> Images;
     public List<RegRec> Registrations;
