@@ -50,7 +50,7 @@ namespace briberia.Pages
 
         private IEnumerable<Operator> selectedOperatorsEnteringCriticalArea = new List<Operator>();
 
-        private int tmrRefreshGridSeconds = 60000;
+        private int tmrRefreshGridMilliseconds = 60000;
         private bool showBiggerDashboard = true;
 
 
@@ -222,7 +222,7 @@ namespace briberia.Pages
                              }
                              StateHasChanged();
                          });
-                     }, new System.Threading.AutoResetEvent(false), System.Threading.Timeout.Infinite, tmrRefreshGridSeconds);
+                     }, new System.Threading.AutoResetEvent(false), System.Threading.Timeout.Infinite, tmrRefreshGridMilliseconds);
             }
         }
 
@@ -230,7 +230,7 @@ namespace briberia.Pages
         {
             selectedOperatorsEnteringCriticalArea = new List<Operator>();
             selectedTransferToRegistrations = new List<DashboardRegistration>();
-            timer?.Change(0, tmrRefreshGridSeconds);
+            timer?.Change(0, tmrRefreshGridMilliseconds);
         }
 
         private async Task GreenButtonClicked()
@@ -390,7 +390,7 @@ namespace briberia.Pages
         private List<TransferToOperator> operatorsForTransferTo = new List<TransferToOperator>();
 
         TelerikGrid<TransferToOperator> grdOperatorsForTransferTo;
-        Nullable<bool> operationColumnVisibleInOperatorsForTransferToGrid = false;
+        bool? operationColumnVisibleInOperatorsForTransferToGrid = false;
 
         private async Task OperatorsTransferToDialogChanged(bool visible)
         {
