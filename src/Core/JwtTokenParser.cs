@@ -12,8 +12,8 @@ namespace briberia.Core
     {
         public User GetUser(string jwtToken)
         {
-            var base64Username = jwtToken.Split(".")[1];
-            var jsonBytes = ParseBase64WithoutPadding(base64Username);
+            var base64Payload = jwtToken.Split(".")[1];
+            var jsonBytes = ParseBase64WithoutPadding(base64Payload);
             var jsonUser = Encoding.UTF8.GetString(jsonBytes);
 
             var jsonSerializerOptions = new JsonSerializerOptions
