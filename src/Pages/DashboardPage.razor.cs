@@ -298,11 +298,9 @@ namespace briberia.Pages
 
             var operatorsRouteReq = new DashboardOperatorsRouteRequest { SiteId = siteId ?? 0, CompanyId = companyId ?? 0 };
 
-            var ops = await operatorsService.GetDashboardOperators(operatorsRouteReq, new DashboardOperatorsQueryRequest { HasRegistration = HasRegistrationsType.True });
-            darkBlueOperators = ops;
+            darkBlueOperators = await operatorsService.GetDashboardOperators(operatorsRouteReq, new DashboardOperatorsQueryRequest { HasRegistration = HasRegistrationsType.True });
 
-            var selected = criticalAreaOperatorsSelected;
-            if (!(selected?.Any() ?? false) || (selectedTransferToRegistrations?.Any() ?? false))
+            if (!(criticalAreaOperatorsSelected?.Any() ?? false) || (selectedTransferToRegistrations?.Any() ?? false))
             {
                 criticalAreaOperators = await operatorsService.GetDashboardOperators(operatorsRouteReq,
                 new DashboardOperatorsQueryRequest
@@ -461,8 +459,6 @@ namespace briberia.Pages
                     await Dialogs.AlertAsync("Not selected", "Please select an operator to transfer to, or cancel");
                     return;
                 }
-
-                var selectedOperator = selectedOperatorsForTransferTo.First();
 
                 int locationId = locationFilter.selectedLocationId.Create()!.Value;
                 var operations = await transferService.GetTransferOperations(locationId);

@@ -40,9 +40,7 @@ namespace briberia.Pages
         {
             await base.OnInitializedAsync();
 
-            var model = EditProductModel;
-            var response = await productsService.GetProductMetaData();
-            model.MetaData = response;
+            EditProductModel.MetaData = await productsService.GetProductMetaData();
         }
 
         private LocationFilter locationFilter;
@@ -122,14 +120,14 @@ namespace briberia.Pages
 
                 busy = true;
 
-                var siteid = ParameterCreator.Create(locationFilter?.selectedSiteId ?? 0);
+                var siteId = ParameterCreator.Create(locationFilter?.selectedSiteId ?? 0);
                 var companyId = ParameterCreator.Create(locationFilter?.selectedCompanyId ?? 0);
                 var locationId = ParameterCreator.Create(locationFilter?.selectedLocationId ?? 0);
 
                 GetProductsRequest request = new()
                 {
                     CompanyId = companyId,
-                    SiteId = siteid,
+                    SiteId = siteId,
                     LocationId = locationId
 
                 };
