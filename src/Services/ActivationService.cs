@@ -24,12 +24,12 @@ namespace briberia.Services
 
         public async Task<List<Activation>> GetActivations(GetActivationsRequest reqParams)
         {
-            var requestUri = $"portal/activations".SetQueryParams(reqParams).ToString();
+            var requestUri = "portal/activations".SetQueryParams(reqParams).ToString();
 
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
 
-            var activations = (await responseParser.Parse<List<Activation>>(response));
+            var activations = await responseParser.Parse<List<Activation>>(response);
             return activations.OrderByDescending(r => r.ActivatedDate).ToList();
         }
 
@@ -44,7 +44,7 @@ namespace briberia.Services
 
         public async Task RemoveActivation(int id)
         {
-            var requestUri = $"portal/activations/{id}".ToString();
+            var requestUri = $"portal/activations/{id}";
 
             using var req = requestCreator.Create(HttpMethod.Delete, requestUri);
             var response = await client.SendAsync(req);

@@ -28,7 +28,7 @@ namespace briberia.Services
 
         public async Task<CreateLicenseResponse> CreateLicense(LicenseDetails license)
         {
-            var requestUri = $"licenses";
+            var requestUri = "licenses";
 
             using var req = requestCreator.Create(HttpMethod.Post, requestUri);
             req.Content = JsonContent.Create(license);
@@ -40,7 +40,7 @@ namespace briberia.Services
 
         public async Task UpdateLicense(LicenseDetails license)
         {
-            var requestUri = $"licenses";
+            var requestUri = "licenses";
 
             using var req = requestCreator.Create(HttpMethod.Put, requestUri);
             req.Content = JsonContent.Create(license);
@@ -63,7 +63,7 @@ namespace briberia.Services
 
         public async Task<List<License>> GetLicenses(GetLicensesQueryRequest queryreq)
         {
-            var requestUri = $"licenses".SetQueryParams(queryreq).ToString();
+            var requestUri = "licenses".SetQueryParams(queryreq).ToString();
 
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);

@@ -33,7 +33,7 @@ namespace briberia.Services
 
         public async Task<List<Site>> GetSites(int companyId)
         {
-            var requestUri = $"portal/licensecompanies"
+            var requestUri = "portal/licensecompanies"
                 .AppendPathSegments(companyId, "sites")
                 .ToString();
 
@@ -46,7 +46,7 @@ namespace briberia.Services
 
         public async Task<List<Location>> GetLocationDetails(int siteId, bool? external = false)
         {
-            var requestUri = $"portal/sites"
+            var requestUri = "portal/sites"
                 .AppendPathSegments(siteId, "locations")
                 .SetQueryParam("external", external)
                 .ToString();

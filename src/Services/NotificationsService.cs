@@ -26,7 +26,7 @@ namespace briberia.Services
 
         public async Task<List<Notification>> GetNotifications(GetNotificationsRequest reqParams)
         {
-            var requestUri = $"portal/notifications".SetQueryParams(reqParams).ToString();
+            var requestUri = "portal/notifications".SetQueryParams(reqParams).ToString();
 
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
@@ -37,7 +37,7 @@ namespace briberia.Services
 
         public async Task UpdateNotification(UpdateNotificationRequest reqParams)
         {
-            var requestUri = $"portal/notifications/";
+            var requestUri = "portal/notifications/";
 
             using var req = requestCreator.Create(HttpMethod.Put, requestUri);
             req.Content = JsonContent.Create(reqParams);
@@ -47,7 +47,7 @@ namespace briberia.Services
 
         public async Task<int> CreateNotification(CreateNotificationRequest reqParams)
         {
-            var requestUri = $"portal/notifications/";
+            var requestUri = "portal/notifications/";
 
             using var req = requestCreator.Create(HttpMethod.Post, requestUri);
             req.Content = JsonContent.Create(reqParams);
@@ -57,7 +57,7 @@ namespace briberia.Services
 
         public async Task RemoveNotification(int id)
         {
-            var requestUri = $"portal/notifications/" + id.ToString();
+            var requestUri = "portal/notifications/" + id.ToString();
 
             using var req = requestCreator.Create(HttpMethod.Delete, requestUri);
             var response = await client.SendAsync(req);
@@ -66,7 +66,7 @@ namespace briberia.Services
 
         public async Task<List<NotificationTemplate>> GetNotificationTemplates()
         {
-            var requestUri = $"portal/notificationtemplates";
+            var requestUri = "portal/notificationtemplates";
 
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
@@ -77,7 +77,7 @@ namespace briberia.Services
 
         public async Task<List<NotificationLog>> GetNotificationLog(GetNotificationLogRequest reqParams)
         {
-            var requestUri = $"portal/notifications/log".SetQueryParams(reqParams).ToString();
+            var requestUri = "portal/notifications/log".SetQueryParams(reqParams).ToString();
 
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);

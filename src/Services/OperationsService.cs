@@ -27,7 +27,7 @@ namespace briberia.Services
 
         public async Task<int> CreateOperation(CreateOperationRequest reqBody)
         {
-            var requestUri = $"portal/operations";
+            var requestUri = "portal/operations";
             using var req = requestCreator.Create(HttpMethod.Post, requestUri);
             req.Content = JsonContent.Create(reqBody);
             var response = await client.SendAsync(req);
@@ -36,7 +36,7 @@ namespace briberia.Services
 
         public async Task UpdateOperation(int operationId, UpdateOperationRequest reqBody)
         {
-            var requestUri = $"portal/operations/" + operationId.ToString();
+            var requestUri = "portal/operations/" + operationId.ToString();
             using var req = requestCreator.Create(HttpMethod.Put, requestUri);
             req.Content = JsonContent.Create(reqBody);
             var response = await client.SendAsync(req);
@@ -45,7 +45,7 @@ namespace briberia.Services
 
         public async Task<List<Operation>> GetOperations(GetOperationsRequest queryreq)
         {
-            var requestUri = $"portal/operations".SetQueryParams(queryreq).ToString();
+            var requestUri = "portal/operations".SetQueryParams(queryreq).ToString();
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
             return await responseParser.Parse<List<Operation>>(response);

@@ -79,8 +79,7 @@ public class OperatorsService : IOperatorsService
 
     public async Task<List<Company>> GetSupplierNames()
     {
-        var resource = "portal/suppliers/names"
-            .ToString();
+        var resource = "portal/suppliers/names";
 
         using var req = requestCreator.Create(HttpMethod.Get, resource);
         var res = await client.SendAsync(req);

@@ -64,8 +64,7 @@ public class ProductsService : IProductsService
 
     public async Task<ProductDetails> GetProductDetails(int id)
     {
-        var resource = $"portal/products/{id}"
-            .ToString();
+        var resource = $"portal/products/{id}";
 
         using var req = requestCreator.Create(HttpMethod.Get, resource);
         var res = await client.SendAsync(req);
@@ -77,8 +76,7 @@ public class ProductsService : IProductsService
 
     public async Task<ProductMetaData> GetProductMetaData()
     {
-        var resource = "portal/products/metadata"
-            .ToString();
+        var resource = "portal/products/metadata";
 
         using var req = requestCreator.Create(HttpMethod.Get, resource);
         var res = await client.SendAsync(req);
@@ -89,8 +87,7 @@ public class ProductsService : IProductsService
 
     public async Task<List<ProductDocumentation>> GetDocumentation(int productId)
     {
-        var resource = $"portal/products/{productId}/documentation/"
-            .ToString();
+        var resource = $"portal/products/{productId}/documentation/";
 
         using var req = requestCreator.Create(HttpMethod.Get, resource);
         var res = await client.SendAsync(req);
@@ -101,8 +98,7 @@ public class ProductsService : IProductsService
 
     public async Task UpdateDocumentation(int productId, UpdateDocumentationRequest bodyreq)
     {
-        var resource = $"portal/products/{productId}/documentation/"
-            .ToString();
+        var resource = $"portal/products/{productId}/documentation/";
 
         using var req = requestCreator.Create(HttpMethod.Put, resource);
 
@@ -126,8 +122,7 @@ public class ProductsService : IProductsService
 
     public async Task<ProductImage> GetImage(int productId, int imageId)
     {
-        var resource = $"portal/products/{productId}/images/{imageId}"
-            .ToString();
+        var resource = $"portal/products/{productId}/images/{imageId}";
 
         using var req = requestCreator.Create(HttpMethod.Get, resource);
 

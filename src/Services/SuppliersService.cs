@@ -38,8 +38,7 @@ public class SuppliersService : ISuppliersService
 
     public async Task UpdateSupplier(int supplierId, UpdateSupplierRequest req)
     {
-        var resource = $"portal/suppliers/{supplierId}/"
-            .ToString();
+        var resource = $"portal/suppliers/{supplierId}/";
 
         using var httpRequest = requestCreator.Create(HttpMethod.Put, resource);
 
