@@ -2,7 +2,6 @@ using briberia.Core.Api;
 using briberia.Models;
 using briberia.Models.Requests.Products;
 using briberia.Models.UI.Inventory;
-using static briberia.Core.Api.QueryParser;
 using System.Net.Http.Json;
 using Flurl;
 

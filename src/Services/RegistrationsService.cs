@@ -3,7 +3,6 @@ using briberia.Models;
 using briberia.Models.Requests.Dashboard;
 using briberia.Models.Requests.Registrations;
 using briberia.Models.Requests.Report;
-using static briberia.Core.Api.QueryParser;
 using System.Net.Http.Json;
 using Flurl;
 

@@ -1,6 +1,5 @@
 using briberia.Core.Api;
 using briberia.Models.Requests.Settings;
-using static briberia.Core.Api.QueryParser;
 using Flurl;
 
 namespace briberia.Services;

@@ -1,7 +1,6 @@
 using briberia.Core.Api;
 using briberia.Models;
 using briberia.Models.Requests.Suppliers;
-using static briberia.Core.Api.QueryParser;
 using System.Net.Http.Json;
 using Flurl;
 

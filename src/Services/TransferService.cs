@@ -2,7 +2,6 @@ using briberia.Core.Api;
 using briberia.Models;
 using briberia.Models.Requests.Operators;
 using System.Net.Http.Json;
-using static briberia.Core.Api.QueryParser;
 using Flurl;
 
 namespace briberia.Services;

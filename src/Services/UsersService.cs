@@ -3,7 +3,6 @@ using briberia.Models.Requests.Dashboard;
 using briberia.Models.Requests.Users;
 using System.Net.Http.Json;
 using briberia.Core.Api;
-using static briberia.Core.Api.QueryParser;
 using Flurl;
 using briberia.Models.Licenses;
 

@@ -1,6 +1,0 @@
-namespace briberia.Core.Api
-{
-    public static class QueryParser
-    {
-    }
-}
