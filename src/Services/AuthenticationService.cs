@@ -23,11 +23,11 @@ namespace briberia.Services
         public event Action OnUserLoggedOut;
 
         public AuthenticationService(
-            HttpClient httpService,
+            HttpClient client,
             NavigationManager navigationManager,
             ILocalStorageService localStorageService)
         {
-            client = httpService;
+            this.client = client;
             _navigationManager = navigationManager;
             _localStorageService = localStorageService;
             requestCreator = new RequestCreator(this);
@@ -54,7 +54,7 @@ namespace briberia.Services
 
         public async Task Login(string email, string password)
         {
-            var user = new AuthenticationRequest
+            var authenticationRequest = new AuthenticationRequest
             {
                 Email = email,
                 Password = password
@@ -63,7 +63,7 @@ namespace briberia.Services
             if (client.DefaultRequestHeaders.Any(f => f.Key == "Authorization"))
                 client.DefaultRequestHeaders.Remove("Authorization");
 
-            var response = await client.PostAsJsonAsync("users/authenticate", user);
+            var response = await client.PostAsJsonAsync("users/authenticate", authenticationRequest);
             response.EnsureSuccessStatusCode();
 
             var result = await response.Content.ReadFromJsonAsync<TokenResponse>();
