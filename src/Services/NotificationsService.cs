@@ -71,8 +71,8 @@ namespace briberia.Services
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
 
-            var notifications = await responseParser.Parse<List<NotificationTemplate>>(response);
-            return notifications.OrderBy(r => r.Name).ToList();
+            var templates = await responseParser.Parse<List<NotificationTemplate>>(response);
+            return templates.OrderBy(r => r.Name).ToList();
         }
 
         public async Task<List<NotificationLog>> GetNotificationLog(GetNotificationLogRequest reqParams)
@@ -95,8 +95,8 @@ namespace briberia.Services
             using var req = requestCreator.Create(HttpMethod.Get, requestUri);
             var response = await client.SendAsync(req);
 
-            var notifications = await responseParser.Parse<List<NotificationContact>>(response);
-            return notifications.ToList();
+            var contacts = await responseParser.Parse<List<NotificationContact>>(response);
+            return contacts.ToList();
         }
 
         public async Task<int> CreateNotificationContact(int notificationId, CreateNotificationContactRequest reqParams)

@@ -86,7 +86,7 @@ public class UsersService : IUsersService
         req.Content = JsonContent.Create(updateUserRequest);
 
         var res = await client.SendAsync(req);
-        var parsedResponse = await responseParser.Parse<object>(res);
+        await responseParser.Parse<object>(res);
 
     }
 
