@@ -133,10 +133,6 @@ namespace briberia.Pages
                 await authenticationService.ChangePassword(authenticationService.User.Id, oldpassword, newpassword);
                 message = "Password changed";
             }
-            catch (HttpRequestException httpRequestException)
-            {
-                error = "Changing password failed. " + httpRequestException.Message;
-            }
             catch (Exception e)
             {
                 error = "Changing password failed. " + e.Message;

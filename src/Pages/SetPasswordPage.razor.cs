@@ -147,10 +147,6 @@ namespace briberia.Pages
                 await authenticationService.ResetPassword(Token, newpassword);
                 message = "Password changed successfully, you can now log in with your new password";
             }
-            catch (HttpRequestException httpRequestException)
-            {
-                error = "Reset password failed. " + httpRequestException.Message;
-            }
             catch(Exception ex)
             {
                 error = "Reset password failed. " + ex.Message;
